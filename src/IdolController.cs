@@ -54,7 +54,7 @@ public class IdolController : MonoBehaviour
         // follower count is only written for exactly 1 or 2.
         if (currentControl == 1)
         {
-            selectedIdol(globalObject.GetComponent<GlobalScript>().player1Choice);
+            selectedIdol(StaticPref.player1Choice);
             horizontalControl = "P1_horizontal";
             verticalControl = "P1_vertical";
             fire1Control = "P1_fire1";
@@ -62,7 +62,7 @@ public class IdolController : MonoBehaviour
         }
         else
         {
-            selectedIdol(globalObject.GetComponent<GlobalScript>().player2Choice);
+            selectedIdol(StaticPref.player2Choice);
             horizontalControl = "P2_horizontal";
             verticalControl = "P2_vertical";
             fire1Control = "P2_fire1";
@@ -195,9 +195,9 @@ public class IdolController : MonoBehaviour
         }
         // ==================== Update Global Object  ==================== //
         if (currentControl == 1)
-            globalObject.GetComponent<GlobalScript>().totalP1Followers = fanFollowers.Count;
+            StaticPref.totalP1Followers = fanFollowers.Count;
         if (currentControl == 2)
-            globalObject.GetComponent<GlobalScript>().totalP2Followers = fanFollowers.Count;
+            StaticPref.totalP2Followers = fanFollowers.Count;
 
         // ==================== Practical update to prevent error (high depand level, hardware)  ==================== //
         rigidBody.MovePosition(rigidBody.position + transform.TransformDirection(moveDir) * speed * Time.deltaTime);

@@ -102,7 +102,7 @@ public class MenuScene : MonoBehaviour {
             if (Input.GetButtonDown("P1_fire1") || Input.GetButtonDown("P1_fire2"))
             {
                 playerSelected.x = 1f;
-                globalObject.GetComponent<GlobalScript>().player1Choice = currentSelectionP1;
+                StaticPref.player1Choice = currentSelectionP1;
             }
         }
 
@@ -152,7 +152,7 @@ public class MenuScene : MonoBehaviour {
             if (Input.GetButtonDown("P2_fire1") || Input.GetButtonDown("P2_fire2"))
             {
                 playerSelected.y = 1f;
-                globalObject.GetComponent<GlobalScript>().player2Choice = currentSelectionP2;
+                StaticPref.player2Choice = currentSelectionP2;
             }
         }
 

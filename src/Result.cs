@@ -66,8 +66,8 @@ public class Result : MonoBehaviour {
         globalObject = GameObject.Find("GlobalObject");
         // Follower totals are read once, as they were last written by the idols in the previous
         // scene.
-        totalFansP1 = globalObject.GetComponent<GlobalScript>().totalP1Followers;
-        totalFansP2 = globalObject.GetComponent<GlobalScript>().totalP2Followers;
+        totalFansP1 = StaticPref.totalP1Followers;
+        totalFansP2 = StaticPref.totalP2Followers;
 
         setIdolPlayer();
 
@@ -98,7 +98,7 @@ public class Result : MonoBehaviour {
         animatorIdolP1 = idol1.transform.GetComponent<Animator>();
         spriteRenderIdolP1 = idol1.transform.GetComponent<SpriteRenderer>();
 
-        switch (globalObject.GetComponent<GlobalScript>().player1Choice)
+        switch (StaticPref.player1Choice)
         {
             case 0: // Idol 1
                 animatorIdolP1.runtimeAnimatorController = Resources.Load("Sprites/Idol1Controller") as RuntimeAnimatorController;
@@ -125,7 +125,7 @@ public class Result : MonoBehaviour {
         animatorIdolP2 = idol2.transform.GetComponent<Animator>();
         spriteRenderIdolP2 = idol2.transform.GetComponent<SpriteRenderer>();
 
-        switch (globalObject.GetComponent<GlobalScript>().player2Choice)
+        switch (StaticPref.player2Choice)
         {
             case 0: // Idol 1
                 animatorIdolP2.runtimeAnimatorController = Resources.Load("Sprites/Idol1Controller") as RuntimeAnimatorController;
