@@ -1,0 +1,65 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world, so the tests take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Plays the example's scenes on the stand-in, with a fixed seed, from input lines as the example reads them.
+/// </summary>
+static class Game
+{
+    static Game()
+    {
+        Scenes.Register();
+    }
+
+    public static void Load(string scene, int seed = 1)
+    {
+        Random.InitState(seed);
+        Engine.LoadScene(scene);
+    }
+
+    public static void Play(string line)
+    {
+        Program.Play(line);
+    }
+
+    public static GameObject[] All(string name)
+    {
+        return Engine.objects.Where(obj => obj.name == name).ToArray();
+    }
+
+    public static int State(GameObject obj)
+    {
+        return obj.GetComponent<Animator>().GetInteger("state");
+    }
+
+    /// <summary>
+    /// Loads Main, lets every fan start, turns them all into plain walking fans and puts them at the
+    /// far end of the arena, out of every idol's reach.
+    /// </summary>
+    public static GameObject[] ClearArena(int seed = 1)
+    {
+        Load("Main", seed);
+        Play("2");
+        GameObject[] fans = All("Fan(Clone)");
+        for (int i = 0; i < fans.Length; i++)
+        {
+            fans[i].GetComponent<FanController>().fanType = "Normal";
+            fans[i].transform.position = new Vector3(-15 + 2 * i, 0.5f, 13);
+        }
+        return fans;
+    }
+
+    /// <summary>
+    /// Puts a fan on the floor this far along x from an idol.
+    /// </summary>
+    public static FanController PlaceBeside(GameObject fan, string idolName, float dx)
+    {
+        Vector3 idol = GameObject.Find(idolName).transform.position;
+        fan.transform.position = new Vector3(idol.x + dx, 0.5f, idol.z);
+        return fan.GetComponent<FanController>();
+    }
+}
