@@ -14,7 +14,7 @@ public class ExplosiveFanController : MonoBehaviour
     {
         spriteRender = GetComponent<SpriteRenderer>();
         animator = GetComponent<Animator>();
-        var randChara = UnityEngine.Random.Range(1, 8);
+        var randChara = UnityEngine.Random.Range(1, 13);
         if (randChara == 1)
         {
             // Resources.Load paths are relative to a Resources folder and return null when no
@@ -91,7 +91,7 @@ public class ExplosiveFanController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (transform.position.y >= -200) Destroy(this);
+        if (transform.position.y < -200) Destroy(gameObject);
     }
 
 

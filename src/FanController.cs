@@ -86,7 +86,7 @@ public class FanController : MonoBehaviour
     {
         //special pudge
         string[] enums = { "Normal", "Tsun", "Agressive" };
-        var randomEnum = enums[UnityEngine.Random.Range(0, 2)];
+        var randomEnum = enums[UnityEngine.Random.Range(0, enums.Length)];
         fanType = randomEnum;
         // Must run after fanType is set, because the skin set is chosen by fanType.
         setRandomSkin();
@@ -228,11 +228,12 @@ public class FanController : MonoBehaviour
 
         changeAnimationState(STATE_AVOID);
         speed = runspeed;
-        // Any single idol farther than 10 ends the run, even while another idol is still close.
+        // The run ends once no idol is within 10.
+        fanState = action.Idle;
         foreach (var idol in Idols)
         {
             var dist = Vector3.Distance(idol.transform.position, transform.position);
-            if (dist > 10) fanState = action.Idle;
+            if (dist <= 10) fanState = action.Run;
         }
         flipDir();
     }
@@ -240,7 +241,7 @@ public class FanController : MonoBehaviour
     void findToCharge()
     {
         // aggressive will charge your taz hahaha
-        if (fanType == "Aggressive")
+        if (fanType == "Agressive")
         {
             // A charge needs the temper countdown spent, no charge in progress and an idol within
             // 6.
@@ -300,16 +301,16 @@ public class FanController : MonoBehaviour
     {
         // calc new vector3 to find the position to go
         Vector3 targetPosition = (target.position - transform.position);
-        faceDir.x = targetPosition.magnitude;
-        faceDir.y = targetPosition.magnitude;
+        faceDir.x = targetPosition.x;
+        faceDir.y = targetPosition.z;
         moveDir = new Vector3(faceDir.x, 0, faceDir.y).normalized;
     }
 
     void setRunDirection(Transform target)
     {
         Vector3 targetPosition = (transform.position - target.position);
-        faceDir.x = targetPosition.magnitude;
-        faceDir.y = targetPosition.magnitude;
+        faceDir.x = targetPosition.x;
+        faceDir.y = targetPosition.z;
         moveDir = new Vector3(faceDir.x, 0, faceDir.y).normalized;
     }
 
@@ -451,7 +452,7 @@ public class FanController : MonoBehaviour
                     spriteRender.sprite = Resources.Load<Sprite>("Sprites/Tsundere-Character-4");
                 }
                 break;
-            case "Aggressive":
+            case "Agressive":
                 if (randChara == 1)
                 {
                     animator.runtimeAnimatorController = Resources.Load("Sprites/Agressive1Controller") as RuntimeAnimatorController;

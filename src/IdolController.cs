@@ -120,15 +120,13 @@ public class IdolController : MonoBehaviour
     {
         if (fanFollowers.Count > 0)
         {
-            // The bound is re-evaluated each pass while the list shrinks, so fewer than a quarter
-            // may be removed: with 8 fans, 2 are removed; with 4 fans, the first pass removes one
-            // and the bound becomes RoundToInt(0.75) = 1, so the loop ends.
-            for (int i = 0; i < Mathf.RoundToInt(fanFollowers.Count * 0.25f); ++i)
+            // The quarter is taken once, before the list shrinks: 12 fans lose 3.
+            int lost = Mathf.RoundToInt(fanFollowers.Count * 0.25f);
+            for (int i = 0; i < lost; ++i)
             {
-                // Random.Range with int arguments excludes the upper bound, so the last fan in the
-                // list is never picked here; with exactly one fan the range is 0..0 and index 0 is
-                // used.
-                int selector = Random.Range(0, fanFollowers.Count - 1);
+                // Random.Range with int arguments excludes the upper bound, so any fan in the list
+                // may be picked.
+                int selector = Random.Range(0, fanFollowers.Count);
                 Transform fan = fanFollowers[selector];
                 fan.GetComponent<FanController>().returnToNormal();
                 fanFollowers.RemoveAt(selector);
@@ -146,9 +144,8 @@ public class IdolController : MonoBehaviour
             {
                 if (Mathf.Abs(Input.GetAxisRaw(horizontalControl)) >= .1 || Mathf.Abs(Input.GetAxisRaw(verticalControl)) >= .1)
                 {
-                    // Only the sign of the horizontal axis is kept, so faceDir.x is always -1 or
-                    // 1, even when the stick is pushed purely vertically.
-                    faceDir.x = Mathf.Sign( Input.GetAxisRaw(horizontalControl) );
+                    // The dash goes the way the stick points.
+                    faceDir.x = Input.GetAxisRaw(horizontalControl);
                     faceDir.y = Input.GetAxisRaw(verticalControl);
                     speed = walkspeed;
 

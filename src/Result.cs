@@ -150,9 +150,8 @@ public class Result : MonoBehaviour {
 
     private void createSideSquadA()
     {
-        // The loop runs inclusively, so a player with N followers gets N+1 fans; a player with
-        // zero still gets one.
-        for (var i = 0; i <= totalFansP1; i++)
+        // A player with N followers gets N fans.
+        for (var i = 0; i < totalFansP1; i++)
         {
             fansA.Add(Instantiate(fan, 
                 new Vector3(
@@ -165,7 +164,7 @@ public class Result : MonoBehaviour {
 
     private void createSideSquadB()
     {
-        for (var i = 0; i <= totalFansP2; i++)
+        for (var i = 0; i < totalFansP2; i++)
         {
             fansB.Add(Instantiate(fan, 
                 new Vector3(

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -61,5 +62,24 @@ static class Game
         Vector3 idol = GameObject.Find(idolName).transform.position;
         fan.transform.position = new Vector3(idol.x + dx, 0.5f, idol.z);
         return fan.GetComponent<FanController>();
+    }
+
+    /// <summary>
+    /// Clears the arena and gives Idol2, standing just right of Idol1, this many followers of its
+    /// own, spawned far from both idols; returns them in the order they follow.
+    /// </summary>
+    public static List<Transform> GiveIdol2Followers(int count, int seed = 1)
+    {
+        ClearArena(seed);
+        GameObject idol = GameObject.Find("Idol2");
+        idol.transform.position = new Vector3(-3, 1, 0);
+        List<Transform> followers = idol.GetComponent<IdolController>().fanFollowers;
+        for (int i = 0; i < count; i++)
+        {
+            GameObject fan = Object.Instantiate(Resources.Load("Fan") as GameObject, new Vector3(-15 + 2 * i, 0.5f, -13), Quaternion.identity);
+            fan.GetComponent<FanController>().fanFollowing = idol.transform;
+            followers.Add(fan.transform);
+        }
+        return new List<Transform>(followers);
     }
 }

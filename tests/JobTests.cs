@@ -123,15 +123,9 @@ public class JobTests
     [Fact]
     public void IdolDashedIntoByTheOtherLosesFollowersAndIsKnockedBack()
     {
-        GameObject[] fans = Game.ClearArena();
+        Game.GiveIdol2Followers(4);
         GameObject idol = GameObject.Find("Idol2");
         IdolController controller = idol.GetComponent<IdolController>();
-        for (int i = 0; i < 4; i++)
-        {
-            fans[i].GetComponent<FanController>().fanFollowing = idol.transform;
-            controller.fanFollowers.Add(fans[i].transform);
-        }
-        idol.transform.position = new Vector3(-3, 1, 0);
         Game.Play("1 P1_fire1");
         Game.Play("5");
         Assert.Equal(3, controller.fanFollowers.Count);
