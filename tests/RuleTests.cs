@@ -39,6 +39,20 @@ public class FanControllerRules
         return controller;
     }
 
+    /// <summary>
+    /// Holds an aggressive fan 4 to the right of Idol1 until its temper is spent and it charges.
+    /// </summary>
+    static GameObject ChargerBesideIdol1()
+    {
+        FanOfType("Agressive", out GameObject charger);
+        for (int frame = 0; frame < 400 && Game.State(charger) != 6; frame++)
+        {
+            Game.PlaceBeside(charger, "Idol1", 4);
+            Game.Play("1");
+        }
+        return charger;
+    }
+
     [Fact]
     public void StartDrawsEveryFanType()
     {
@@ -52,24 +66,14 @@ public class FanControllerRules
         foreach (GameObject fan in Prefabs.Start("Fan", 60))
             Assert.StartsWith(skins[fan.GetComponent<FanController>().fanType], fan.GetComponent<SpriteRenderer>().sprite.name);
 
-        FanOfType("Agressive", out GameObject charger);
-        for (int frame = 0; frame < 400 && Game.State(charger) != 6; frame++)
-        {
-            Game.PlaceBeside(charger, "Idol1", 4);
-            Game.Play("1");
-        }
+        GameObject charger = ChargerBesideIdol1();
         Assert.Equal(6, Game.State(charger));
     }
 
     [Fact]
     public void ChargeHeadsForTheIdolAndFlightAwayFromIt()
     {
-        FanOfType("Agressive", out GameObject charger);
-        for (int frame = 0; frame < 400 && Game.State(charger) != 6; frame++)
-        {
-            Game.PlaceBeside(charger, "Idol1", 4);
-            Game.Play("1");
-        }
+        GameObject charger = ChargerBesideIdol1();
         Game.Play("5");
         Assert.True(charger.transform.position.x < -2);
         Assert.InRange(charger.transform.position.z, -0.01f, 0.01f);

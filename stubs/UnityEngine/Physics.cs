@@ -47,6 +47,7 @@ namespace UnityEngine
         internal static void Step()
         {
             var boxes = new List<BoxCollider>();
+            var still = new HashSet<BoxCollider>();
             foreach (GameObject obj in Engine.scene)
             {
                 Rigidbody body = obj.GetComponent<Rigidbody>();
@@ -57,22 +58,22 @@ namespace UnityEngine
                     body.target = null;
                 }
                 BoxCollider box = obj.GetComponent<BoxCollider>();
-                if (box != null) boxes.Add(box);
+                if (box == null) continue;
+                boxes.Add(box);
+                if (body == null) still.Add(box);
             }
 
             foreach (BoxCollider box in boxes)
             {
-                Rigidbody body = box.GetComponent<Rigidbody>();
-                if (body == null) continue;
-                foreach (BoxCollider wall in boxes)
-                    if (wall.GetComponent<Rigidbody>() == null) PushOut(body, box, wall);
+                if (still.Contains(box)) continue;
+                foreach (BoxCollider wall in still) PushOut(box.GetComponent<Rigidbody>(), box, wall);
             }
 
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
                     BoxCollider first = boxes[i], second = boxes[j];
-                    if (first.GetComponent<Rigidbody>() == null && second.GetComponent<Rigidbody>() == null) continue;
+                    if (still.Contains(first) && still.Contains(second)) continue;
                     Vector3 gap = Gap(first, second);
                     if (gap.x > TouchGap || gap.y > TouchGap || gap.z > TouchGap)
                         contacts.Remove((first, second));
