@@ -30,13 +30,12 @@ public class FanControllerRules
     /// <summary>
     /// Clears the arena, sends Idol2 to a far corner and makes one fan of this type.
     /// </summary>
-    static FanController FanOfType(string fanType, out GameObject fan)
+    static GameObject FanOfType(string fanType)
     {
-        fan = Game.ClearArena()[0];
+        GameObject fan = Game.ClearArena()[0];
         GameObject.Find("Idol2").transform.position = new Vector3(15, 1, 10);
-        FanController controller = fan.GetComponent<FanController>();
-        controller.fanType = fanType;
-        return controller;
+        fan.GetComponent<FanController>().fanType = fanType;
+        return fan;
     }
 
     /// <summary>
@@ -44,7 +43,7 @@ public class FanControllerRules
     /// </summary>
     static GameObject ChargerBesideIdol1()
     {
-        FanOfType("Agressive", out GameObject charger);
+        GameObject charger = FanOfType("Agressive");
         for (int frame = 0; frame < 400 && Game.State(charger) != 6; frame++)
         {
             Game.PlaceBeside(charger, "Idol1", 4);
@@ -78,7 +77,7 @@ public class FanControllerRules
         Assert.True(charger.transform.position.x < -2);
         Assert.InRange(charger.transform.position.z, -0.01f, 0.01f);
 
-        FanOfType("Tsun", out GameObject runner);
+        GameObject runner = FanOfType("Tsun");
         Game.PlaceBeside(runner, "Idol1", -3);
         Game.Play("10");
         Assert.True(runner.transform.position.x < -9);
@@ -88,7 +87,7 @@ public class FanControllerRules
     [Fact]
     public void FlightLastsWhileAnyIdolIsWithin10()
     {
-        FanOfType("Tsun", out GameObject runner);
+        GameObject runner = FanOfType("Tsun");
         Game.PlaceBeside(runner, "Idol1", -3);
         Game.Play("1");
         for (int frame = 0; frame < 30; frame++)
