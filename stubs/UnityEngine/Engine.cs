@@ -47,17 +47,17 @@ namespace UnityEngine
         /// </summary>
         public static void Frame()
         {
-            foreach (MonoBehaviour behaviour in Behaviours())
+            // Behaviours made during this frame wait for the next one.
+            List<MonoBehaviour> behaviours = Behaviours();
+            foreach (MonoBehaviour behaviour in behaviours)
             {
                 if (behaviour.started) continue;
                 behaviour.started = true;
                 Send(behaviour, "Start");
             }
-            foreach (MonoBehaviour behaviour in Behaviours())
-                if (behaviour.started) Send(behaviour, "FixedUpdate");
+            foreach (MonoBehaviour behaviour in behaviours) Send(behaviour, "FixedUpdate");
             Physics.Step();
-            foreach (MonoBehaviour behaviour in Behaviours())
-                if (behaviour.started) Send(behaviour, "Update");
+            foreach (MonoBehaviour behaviour in behaviours) Send(behaviour, "Update");
 
             foreach (Object obj in doomed)
             {
