@@ -11,7 +11,10 @@ namespace UnityEngine
     {
         internal static List<GameObject> scene = new List<GameObject>();
         internal static List<Object> doomed = new List<Object>();
-        internal static string pendingScene;
+        /// <summary>
+        /// Scenes asked for by LoadSceneAsync, in the order asked.
+        /// </summary>
+        internal static Queue<string> pendingScenes = new Queue<string>();
         static Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
@@ -28,13 +31,21 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Every object of the current scene goes, the scene is built, then each behaviour wakes.
+        /// Host side: drops the scenes still asked for, then loads this one.
         /// </summary>
         public static void LoadScene(string name)
         {
+            pendingScenes.Clear();
+            Load(name);
+        }
+
+        /// <summary>
+        /// Every object of the current scene goes, the scene is built, then each behaviour wakes.
+        /// </summary>
+        static void Load(string name)
+        {
             scene.Clear();
             Physics.contacts.Clear();
-            pendingScene = null;
             sceneName = name;
             builders[name]();
             foreach (GameObject obj in scene.ToArray()) Awake(obj);
@@ -43,10 +54,12 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame is one fixed step: Start where due, FixedUpdate, the physics step, Update, then
-        /// the end of the frame, where destroyed objects go and an asked-for scene loads.
+        /// the end of the frame, where destroyed objects go and the first scene asked for before
+        /// this frame loads.
         /// </summary>
         public static void Frame()
         {
+            int asked = pendingScenes.Count;
             // Behaviours made during this frame wait for the next one.
             List<MonoBehaviour> behaviours = Behaviours();
             foreach (MonoBehaviour behaviour in behaviours)
@@ -67,7 +80,7 @@ namespace UnityEngine
             doomed.Clear();
             Input.EndFrame();
             Time.time += Time.deltaTime;
-            if (pendingScene != null) LoadScene(pendingScene);
+            if (asked > 0) Load(pendingScenes.Dequeue());
         }
 
         internal static void Awake(GameObject obj)
@@ -192,11 +205,12 @@ namespace UnityEngine.SceneManagement
         public static Action<string> sceneLoaded;
 
         /// <summary>
-        /// The scene loads at the end of the frame; asking again before then changes nothing.
+        /// A load takes a frame: the scene loads at the end of the next one. Each ask loads the
+        /// scene once more, in turn.
         /// </summary>
         public static void LoadSceneAsync(string sceneName)
         {
-            if (Engine.pendingScene == null) Engine.pendingScene = sceneName;
+            Engine.pendingScenes.Enqueue(sceneName);
         }
     }
 }
