@@ -11,6 +11,8 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private float elapsedTime = 120;
 
+    private bool isSceneLoading = false;
+
     // Use this for initialization
     void Start()
     {
@@ -24,7 +26,8 @@ public class GameManager : MonoBehaviour
         // Stops counting at 1, so the lowest number shown is 1.
         if (elapsedTime <= 1)
         {
-            SceneManager.LoadSceneAsync("ResultScreen");
+            if (!isSceneLoading) SceneManager.LoadSceneAsync("ResultScreen");
+            isSceneLoading = true;
 
         }
         else

@@ -11,14 +11,21 @@ using Xunit;
 /// </summary>
 static class Game
 {
+    /// <summary>
+    /// The scenes built since the last Load, that one first.
+    /// </summary>
+    public static List<string> loaded = new List<string>();
+
     static Game()
     {
         Scenes.Register();
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded = loaded.Add;
     }
 
     public static void Load(string scene, int seed = 1)
     {
         Random.InitState(seed);
+        loaded.Clear();
         Engine.LoadScene(scene);
     }
 

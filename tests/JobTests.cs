@@ -45,6 +45,7 @@ public class JobTests
         Assert.Equal("2", GameObject.Find("TimerText").GetComponent<UnityEngine.UI.Text>().text);
         Game.Play("100");
         Assert.Equal("ResultScreen", Engine.sceneName);
+        Assert.Equal(new[] { "Main", "ResultScreen" }, Game.loaded);
     }
 
     [Fact]
