@@ -29,6 +29,8 @@ public class MenuScene : MonoBehaviour {
 
     private GameObject globalObject;
 
+    private bool isSceneLoading = false;
+
     public float fadeSpeed = 1.5f;          
 
     // Use this for initialization
@@ -204,9 +206,12 @@ public class MenuScene : MonoBehaviour {
             FadeToWhite();
 
             // Lerp toward white never quite reaches full alpha, so the 0.95 threshold is what lets
-            // the scene load; LoadSceneAsync may be called again on each frame after it is passed.
-            if(guiTextre.color.a >= .95f)
+            // the scene load, asked for once.
+            if(guiTextre.color.a >= .95f && !isSceneLoading)
+            {
                 SceneManager.LoadSceneAsync("Main");
+                isSceneLoading = true;
+            }
         }
     }
 

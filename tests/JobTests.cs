@@ -31,6 +31,8 @@ public class JobTests
         Assert.Equal("Title", Engine.sceneName);
         Game.Play("10");
         Assert.Equal("Main", Engine.sceneName);
+        Game.Play("5");
+        Assert.Equal(new[] { "Title", "Main" }, Game.loaded);
     }
 
     [Fact]
