@@ -33,6 +33,8 @@ public class Result : MonoBehaviour {
 
     private bool isIdolStamped = false;
 
+    private bool isSceneLoading = false;
+
     private Animator animatorIdolP1;
     private SpriteRenderer spriteRenderIdolP1;
 
@@ -413,9 +415,10 @@ public class Result : MonoBehaviour {
                                 // about five steps after the sign has finished.
                                 elapsedTime++;
                             }
-                            else
+                            else if (!isSceneLoading)
                             {
                                 SceneManager.LoadSceneAsync("Title");
+                                isSceneLoading = true;
                             }
                         }
                     }
@@ -454,9 +457,10 @@ public class Result : MonoBehaviour {
                             {
                                 elapsedTime++;
                             }
-                            else
+                            else if (!isSceneLoading)
                             {
                                 SceneManager.LoadSceneAsync("Title");
+                                isSceneLoading = true;
                             }
                         }
                     }
