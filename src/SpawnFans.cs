@@ -43,9 +43,9 @@ public class SpawnFans : MonoBehaviour
     {
         fan = Resources.Load("Fan") as GameObject;
 
-        // The condition re-rolls Random.Range(3, 8), which returns 3 to 7, on every pass, so the
-        // group size changes from call to call.
-        for (int i = 0; i <= Random.Range(3, 8); i++)
+        // Random.Range(3, 8) returns 3 to 7, rolled once for the group.
+        int groupSize = Random.Range(3, 8);
+        for (int i = 0; i < groupSize; i++)
         {
             fans.Add(Instantiate(fan, new Vector3(Random.Range(-18.95f, 18.95f), 1.3f, Random.Range(-15.02f, 15.02f)), Quaternion.identity));
         }

@@ -56,7 +56,7 @@ public class JobTests
         Game.Load("Main");
         Game.Play("1");
         GameObject[] fans = Game.All("Fan(Clone)");
-        Assert.InRange(fans.Length, 4, 8);
+        Assert.InRange(fans.Length, 3, 7);
         foreach (GameObject fan in fans)
         {
             Assert.InRange(fan.transform.position.x, -18.95f, 18.95f);
@@ -69,7 +69,7 @@ public class JobTests
         Assert.Equal(fans.Length, Game.All("Fan(Clone)").Length);
         fans[0].GetComponent<FanController>().fanFollowing = idol;
         Game.Play("1");
-        Assert.InRange(Game.All("Fan(Clone)").Length, fans.Length + 4, fans.Length + 8);
+        Assert.InRange(Game.All("Fan(Clone)").Length, fans.Length + 3, fans.Length + 7);
     }
 
     [Fact]
