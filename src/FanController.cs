@@ -125,7 +125,7 @@ public class FanController : MonoBehaviour
 
     void idle()
     {
-        changeAnimationState(STATE_WALK);
+        changeAnimationState(STATE_IDLE);
         moveDir = new Vector3(0, 0, 0);
         timerToGo--;
         if (timerToGo <= 0)
