@@ -371,8 +371,10 @@ public class FanController : MonoBehaviour
             }
             else
             {
-                // Mirrors the last heading stored in faceDir: WallH flips x and WallV flips z.
-                moveDir = new Vector3(faceDir.x * -1, 0, faceDir.y).normalized;
+                // Mirrors the heading stored in faceDir and keeps the mirror there: WallH flips x and
+                // WallV flips z.
+                faceDir.x *= -1;
+                moveDir = new Vector3(faceDir.x, 0, faceDir.y).normalized;
             }
 
         }
@@ -385,7 +387,8 @@ public class FanController : MonoBehaviour
             }
             else
             {
-                moveDir = new Vector3(faceDir.x, 0, faceDir.y * -1).normalized;
+                faceDir.y *= -1;
+                moveDir = new Vector3(faceDir.x, 0, faceDir.y).normalized;
             }
 
         }
