@@ -72,10 +72,9 @@ public class FanController : MonoBehaviour
     private Vector2[] directions = { new Vector2(0, -1), new Vector2(-1, 0), new Vector2(1, 0) , new Vector2(0, 1), new Vector2(1, 1), new Vector2(-1, -1) };
 
     /// <summary>
-    /// Starts at 0, which equals STATE_IDLE, so a first request for STATE_IDLE never reaches the
-    /// Animator.
+    /// Starts at STATE_IDLE, so a first request for STATE_IDLE never reaches the Animator.
     /// </summary>
-    private int _currentAnimationState = 0;
+    private int _currentAnimationState = STATE_IDLE;
     /// <summary>
     /// hit() lowers this once per physics step while grounded. A health of 3 turns into Follow
     /// within three steps of landing, not after three separate hits.
@@ -186,8 +185,7 @@ public class FanController : MonoBehaviour
     void followIdol()
     {
         //winking or just love
-        var referStateLove = fanFollowing.name == "Idol1" ? 2 : 3;
-        changeAnimationState(referStateLove);
+        changeAnimationState(fanFollowing.name == "Idol1" ? STATE_INLOVE_WALK1 : STATE_INLOVE_WALK2);
 
         // Followers stop about 3 units short of the idol instead of piling onto it. 0.15 per step
         // is 7.5 units/s at 0.02 s.

@@ -36,7 +36,7 @@ public class IdolController : MonoBehaviour
     public float currentControl = 1.0f;
     private float pushBack = 8.0f;
 
-    private int _currentAnimationState = 0;
+    private int _currentAnimationState = STATE_IDLE;
 
     private bool isGrounded = false;
 
