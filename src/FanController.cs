@@ -84,9 +84,8 @@ public class FanController : MonoBehaviour
     void Start()
     {
         //special pudge
-        string[] enums = { "Normal", "Tsun", "Agressive" };
-        var randomEnum = enums[UnityEngine.Random.Range(0, enums.Length)];
-        fanType = randomEnum;
+        string[] fanTypes = { "Normal", "Tsun", "Agressive" };
+        fanType = fanTypes[UnityEngine.Random.Range(0, fanTypes.Length)];
         // Must run after fanType is set, because the skin set is chosen by fanType.
         setRandomSkin();
 

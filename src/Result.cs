@@ -179,8 +179,7 @@ public class Result : MonoBehaviour {
 
     private void onExplosiveFan()
     {
-        GameObject explosiveFanInstant;
-        explosiveFanInstant = Instantiate(explosiveFan, new Vector3(target3.position.x, target3.position.y, -5f), Quaternion.identity);
+        Instantiate(explosiveFan, new Vector3(target3.position.x, target3.position.y, -5f), Quaternion.identity);
     }
 
     private void createWaveArmyA()
