@@ -9,7 +9,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Seconds left on the clock, starting at 120.
     /// </summary>
-    private float elapsedTime = 120;
+    private float timeLeft = 120;
 
     private bool isSceneLoading = false;
 
@@ -24,7 +24,7 @@ public class GameManager : MonoBehaviour
     void Update()
     {
         // Stops counting at 1, so the lowest number shown is 1.
-        if (elapsedTime <= 1)
+        if (timeLeft <= 1)
         {
             if (!isSceneLoading) SceneManager.LoadSceneAsync("ResultScreen");
             isSceneLoading = true;
@@ -32,10 +32,10 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            elapsedTime -= Time.deltaTime;
+            timeLeft -= Time.deltaTime;
             // Floor shows whole seconds, e.g. 119.98 shows as "119".
-            textUI.text = Mathf.Floor(elapsedTime).ToString();
-            shadowTextUI.text = Mathf.Floor(elapsedTime).ToString();
+            textUI.text = Mathf.Floor(timeLeft).ToString();
+            shadowTextUI.text = Mathf.Floor(timeLeft).ToString();
         }
 
 
