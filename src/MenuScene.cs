@@ -25,7 +25,7 @@ public class MenuScene : MonoBehaviour {
 
     private Vector2 playerSelected = new Vector2(0f, 0f);
 
-    private GUITexture guiTextre;
+    private GUITexture fadeTexture;
 
     private GameObject globalObject;
 
@@ -207,7 +207,7 @@ public class MenuScene : MonoBehaviour {
 
             // Lerp toward white never quite reaches full alpha, so the 0.95 threshold is what lets
             // the scene load, asked for once.
-            if(guiTextre.color.a >= .95f && !isSceneLoading)
+            if(fadeTexture.color.a >= .95f && !isSceneLoading)
             {
                 SceneManager.LoadSceneAsync("Main");
                 isSceneLoading = true;
@@ -217,14 +217,14 @@ public class MenuScene : MonoBehaviour {
 
     void Awake()
     {
-        guiTextre = GetComponent<GUITexture>();     // Get the GUITexture component.
+        fadeTexture = GetComponent<GUITexture>();     // Get the GUITexture component.
         // The inset is offset 400 pixels downward from the screen origin.
-        guiTextre.pixelInset = new Rect(0f, -400f, Screen.width, Screen.height); // Set the texture so that it is the the size of the screen and covers it.
+        fadeTexture.pixelInset = new Rect(0f, -400f, Screen.width, Screen.height); // Set the texture so that it is the the size of the screen and covers it.
     }
 
     public void FadeToWhite()
     {
         // Lerp the colour of the texture between itself and white.
-        guiTextre.color = Color.Lerp(guiTextre.color, Color.white, fadeSpeed * Time.deltaTime);
+        fadeTexture.color = Color.Lerp(fadeTexture.color, Color.white, fadeSpeed * Time.deltaTime);
     }
 }
