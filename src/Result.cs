@@ -25,8 +25,8 @@ public class Result : MonoBehaviour {
     private int totalFansP1 = 1;
     private int totalFansP2 = 1;
 
-    private float SwampPointA;
-    private float SwampPointB;
+    private float waveStartA;
+    private float waveStartB;
 
     private Vector3 startingPos;
     private Vector3 endPos;
@@ -184,27 +184,27 @@ public class Result : MonoBehaviour {
 
     private void createWaveArmyA()
     {
-        SwampPointA = target4.position.x - 15;
+        waveStartA = target4.position.x - 15;
 
-        float swampX = SwampPointA;
+        float waveX = waveStartA;
         // Thirty fans are placed one unit apart, starting 15 units left of target4 and extending
         // leftward.
         for (int i = 0; i <= 29; i++)
         {
-            fansA.Add(Instantiate(fan, new Vector3(swampX, Random.Range(target1.position.y - 1f, target1.position.y - 3f), -5f), Quaternion.identity));
-            swampX -= 1;
+            fansA.Add(Instantiate(fan, new Vector3(waveX, Random.Range(target1.position.y - 1f, target1.position.y - 3f), -5f), Quaternion.identity));
+            waveX -= 1;
         }
     }
 
     private void createWaveArmyB()
     {
-        SwampPointB = target5.position.x + 15;
+        waveStartB = target5.position.x + 15;
 
-        float swampX = SwampPointB;
+        float waveX = waveStartB;
         for (int i = 0; i <= 29; i++)
         {
-            fansB.Add(Instantiate(fan, new Vector3(swampX, Random.Range(target2.position.y - 1f, target2.position.y - 3f), -5f), Quaternion.identity));
-            swampX += 1;
+            fansB.Add(Instantiate(fan, new Vector3(waveX, Random.Range(target2.position.y - 1f, target2.position.y - 3f), -5f), Quaternion.identity));
+            waveX += 1;
         }
     }
     
@@ -383,10 +383,10 @@ public class Result : MonoBehaviour {
                             fan.transform.GetComponent<SpriteRenderer>().flipX = true;
                             fan.transform.position = new Vector3(fan.transform.position.x + .25f, fan.transform.position.y, fan.transform.position.z);
                             // A wave fan that passes 15 units beyond the loser's target wraps back
-                            // to SwampPointA, so the wave loops until the scene changes.
+                            // to waveStartA, so the wave loops until the scene changes.
                             if (fan.transform.position.x >= target4.position.x + 15)
                             {
-                                fan.transform.position = new Vector3(SwampPointA, fan.transform.position.y, fan.transform.position.z);
+                                fan.transform.position = new Vector3(waveStartA, fan.transform.position.y, fan.transform.position.z);
                             }
                             if (fan.transform.position.x >= target4.position.x)
                             {
@@ -433,7 +433,7 @@ public class Result : MonoBehaviour {
                             fan.transform.position = new Vector3(fan.transform.position.x - .25f, fan.transform.position.y, fan.transform.position.z);
                             if (fan.transform.position.x <= target5.position.x - 15)
                             {
-                                fan.transform.position = new Vector3(SwampPointB, fan.transform.position.y, fan.transform.position.z);
+                                fan.transform.position = new Vector3(waveStartB, fan.transform.position.y, fan.transform.position.z);
                             }
                             if (fan.transform.position.x <= target5.position.x)
                             {
