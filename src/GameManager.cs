@@ -26,8 +26,11 @@ public class GameManager : MonoBehaviour
         // Stops counting at 1, so the lowest number shown is 1.
         if (timeLeft <= 1)
         {
-            if (!isSceneLoading) SceneManager.LoadSceneAsync("ResultScreen");
-            isSceneLoading = true;
+            if (!isSceneLoading)
+            {
+                SceneManager.LoadSceneAsync("ResultScreen");
+                isSceneLoading = true;
+            }
 
         }
         else
